@@ -77,8 +77,9 @@ static class Levels
 			sphere.AddComponent<MeshFilter>().mesh.uv = new[] { new Vector2(0.25f, 0), new Vector2(1, 1) };
 			sphere.AddComponent<SphereMirror>();
 		}
-		ui.MediaPlayer.gameObject.SetActive(false);
-		ui.mediaPlayer360.gameObject.SetActive(false);
+		// The players, and the paging buttons that only a gallery shows, start hidden.
+		foreach (var hidden in new Component[] { ui.MediaPlayer, ui.mediaPlayer360, ui.nextPageButton, ui.prevPageButton })
+			hidden.gameObject.SetActive(false);
 		Make<MeshRenderer>("Screen").gameObject.AddComponent<VideoCopyTexture>().m_srcVideo = ui.MediaPlayer;
 
 		foreach (var toggle in new[] { ui.youtube1440, ui.youtube1080, ui.youtube720, ui.youtube480, ui.youtube360 })

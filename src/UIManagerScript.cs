@@ -291,14 +291,14 @@ public class UIManagerScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Page indices start at 0, so the last index is Length / 8 with integer division. For example,
-    /// 20 videos give pages 0, 1 and 2, and "next" shows on pages 0 and 1.
+    /// Page indices start at 0, so the last index is (Length - 1) / 8 with integer division. For
+    /// example, 20 videos give pages 0, 1 and 2, and "next" shows on pages 0 and 1; 16 give pages 0 and 1.
     /// </summary>
     public void ShowVideoGallery() {
         mediaSelectorAnimator.SetBool("isVisible", false);
         videoGalleryAnimator.SetBool("isVisible", true);
 
-        if (video_gallery_page < videos.Length / GALLERY_ITEMS)
+        if (video_gallery_page < (videos.Length - 1) / GALLERY_ITEMS)
             nextPageButton.gameObject.SetActive(true);
         if (video_gallery_page > 0)
             prevPageButton.gameObject.SetActive(true);
@@ -315,7 +315,7 @@ public class UIManagerScript : MonoBehaviour {
         mediaSelectorAnimator.SetBool("isVisible", false);
         imageGalleryAnimator.SetBool("isVisible", true);
 
-        if (image_gallery_page < images.Length / GALLERY_ITEMS)
+        if (image_gallery_page < (images.Length - 1) / GALLERY_ITEMS)
             nextPageButton.gameObject.SetActive(true);
         if (image_gallery_page > 0)
             prevPageButton.gameObject.SetActive(true);
@@ -530,11 +530,11 @@ public class UIManagerScript : MonoBehaviour {
 
     public void VolumeMute() {
         AudioListener.pause = !AudioListener.pause;
-        volumeSliderL1.enabled = AudioListener.pause;
-        volumeSliderL2.enabled = AudioListener.pause;
-        volumeSliderR1.enabled = AudioListener.pause;
-        volumeSliderR2.enabled = AudioListener.pause;
-        volumeSliderUnificados.enabled = AudioListener.pause;
+        volumeSliderL1.enabled = !AudioListener.pause;
+        volumeSliderL2.enabled = !AudioListener.pause;
+        volumeSliderR1.enabled = !AudioListener.pause;
+        volumeSliderR2.enabled = !AudioListener.pause;
+        volumeSliderUnificados.enabled = !AudioListener.pause;
     }
 
     public void VolumeSet(float volume) {
@@ -914,6 +914,7 @@ public class UIManagerScript : MonoBehaviour {
         selectedVideoName.text = string.Empty;
         selectedImageName.text = string.Empty;
         selectedYoutubeName.text = string.Empty;
+        selectedYoutube360Name.text = string.Empty;
     }
 
 	/// <summary>
@@ -952,7 +953,7 @@ public class UIManagerScript : MonoBehaviour {
             StartCoroutine("LoadVideoGalleryPage");
 
             // Hides "next" on the last page, using the same integer division as ShowVideoGallery.
-            if (video_gallery_page >= videos.Length / GALLERY_ITEMS)
+            if (video_gallery_page >= (videos.Length - 1) / GALLERY_ITEMS)
                 nextPageButton.gameObject.SetActive(false);
         }
 
@@ -960,7 +961,7 @@ public class UIManagerScript : MonoBehaviour {
             image_gallery_page++;
             StartCoroutine("LoadImageGalleryPage");
 
-            if (image_gallery_page >= images.Length / GALLERY_ITEMS)
+            if (image_gallery_page >= (images.Length - 1) / GALLERY_ITEMS)
                 nextPageButton.gameObject.SetActive(false);
         }
 
