@@ -1128,14 +1128,6 @@ public class UIManagerScript : MonoBehaviour {
         loadingBar.fillAmount = 0;
         loadingSprite.SetActive(true);
 
-        youtubeController.next2DPage = youtubeResponse.nextPageToken;
-        youtubeController.prev2DPage = youtubeResponse.prevPageToken;
-
-        if(youtubeGalleryAnimator.GetBool("isVisible")) {
-            nextPageButton.gameObject.SetActive(youtubeController.next2DPage != null);
-            prevPageButton.gameObject.SetActive(youtubeController.prev2DPage != null);
-        }
-        
 
         foreach (Transform child in youtube2DGalleryGrid.transform) {
             child.gameObject.SetActive(false);
@@ -1144,6 +1136,13 @@ public class UIManagerScript : MonoBehaviour {
 
         int i = 0;
         if (youtubeResponse != null) {
+            youtubeController.next2DPage = youtubeResponse.nextPageToken;
+            youtubeController.prev2DPage = youtubeResponse.prevPageToken;
+
+            if(youtubeGalleryAnimator.GetBool("isVisible")) {
+                nextPageButton.gameObject.SetActive(youtubeController.next2DPage != null);
+                prevPageButton.gameObject.SetActive(youtubeController.prev2DPage != null);
+            }
             // Items beyond the grid's child count are skipped. Each thumbnail download finishes
             // before the next button is shown.
             foreach (var youtubeResource in youtubeResponse.items) {
@@ -1187,12 +1186,6 @@ public class UIManagerScript : MonoBehaviour {
         loadingBar.fillAmount = 0;
         loadingSprite.SetActive(true);
 
-        youtubeController.next360Page = youtubeResponse.nextPageToken;
-        youtubeController.prev360Page = youtubeResponse.prevPageToken;
-        if (youtube360GalleryAnimator.GetBool("isVisible")) {
-            nextPageButton.gameObject.SetActive(youtubeController.next360Page != null);
-            prevPageButton.gameObject.SetActive(youtubeController.prev360Page != null);
-        }
         foreach (Transform child in youtube360GalleryGrid.transform) {
             child.gameObject.SetActive(false);
             yield return null;
@@ -1200,6 +1193,12 @@ public class UIManagerScript : MonoBehaviour {
 
         int i = 0;
         if (youtubeResponse != null) {
+            youtubeController.next360Page = youtubeResponse.nextPageToken;
+            youtubeController.prev360Page = youtubeResponse.prevPageToken;
+            if (youtube360GalleryAnimator.GetBool("isVisible")) {
+                nextPageButton.gameObject.SetActive(youtubeController.next360Page != null);
+                prevPageButton.gameObject.SetActive(youtubeController.prev360Page != null);
+            }
             foreach (var youtubeResource in youtubeResponse.items) {
                 if (youtube360GalleryGrid.transform.childCount > i) {
                     Button button = youtube360GalleryGrid.transform.GetChild(i).GetComponent<Button>();

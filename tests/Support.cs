@@ -17,7 +17,7 @@ public abstract class LevelTest : IDisposable
 		Directory.SetCurrentDirectory(folder);
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Directory.SetCurrentDirectory(home);
 		Directory.Delete(folder, true);
