@@ -17,10 +17,8 @@ public class CinemaJobTests : LevelTest
 		Player.Command("wait 1");
 	}
 
-	static int ActiveButtons(string grid) { return Enumerable.Range(0, 8).Count(i => Find(grid + "/" + i).activeSelf); }
 	static string Text(string path) { return Find(path).GetComponent<Text>().text; }
 	static MediaPlayerCtrl Media(string name) { return Find(name).GetComponent<MediaPlayerCtrl>(); }
-	static bool Active(string path) { return Find(path).activeSelf; }
 
 	[Fact]
 	public void MenusSetTheirAnimators()
@@ -58,13 +56,13 @@ public class CinemaJobTests : LevelTest
 		Player.Command("ShowMediaSelector");
 		Player.Command("ShowVideoGallery");
 		Assert.True(Bool("videoGalleryAnimator") && Active("nextPageButton") && !Active("prevPageButton"));
-		Assert.Equal(8, ActiveButtons("videoGalleryGrid"));
+		Assert.Equal(8, Shown("videoGalleryGrid").Length);
 
 		Player.Command("NextPage");
-		Assert.Equal(2, ActiveButtons("videoGalleryGrid"));
+		Assert.Equal(2, Shown("videoGalleryGrid").Length);
 		Assert.True(!Active("nextPageButton") && Active("prevPageButton"));
 		Player.Command("PrevPage");
-		Assert.Equal(8, ActiveButtons("videoGalleryGrid"));
+		Assert.Equal(8, Shown("videoGalleryGrid").Length);
 		Assert.True(Active("nextPageButton") && !Active("prevPageButton"));
 
 		Player.Command("ShowFileName videoGalleryGrid/1/Filename");
@@ -84,7 +82,7 @@ public class CinemaJobTests : LevelTest
 		Player.Command("ShowImageGallery");
 		Assert.True(Bool("imageGalleryAnimator") && Active("nextPageButton"));
 		Player.Command("NextPage");
-		Assert.Equal(1, ActiveButtons("imageGalleryGrid"));
+		Assert.Single(Shown("imageGalleryGrid"));
 		Player.Command("ShowFileName imageGalleryGrid/0/Filename");
 		Assert.Equal(Text("imageGalleryGrid/0/Filename"), Text("selectedImageName"));
 		Player.Command("HideImageGallery");
@@ -103,7 +101,7 @@ public class CinemaJobTests : LevelTest
 		if (!nextOnFirstPage)
 			return;
 		Player.Command("NextPage");
-		Assert.Equal(files - 8, ActiveButtons("videoGalleryGrid"));
+		Assert.Equal(files - 8, Shown("videoGalleryGrid").Length);
 		Assert.False(Active("nextPageButton"));
 	}
 

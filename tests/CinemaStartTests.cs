@@ -6,12 +6,6 @@ using Xunit;
 
 public class CinemaStartTests : LevelTest
 {
-	static string[] Shown(string grid)
-	{
-		return Enumerable.Range(0, 8).Select(i => Find(grid + "/" + i)).Where(b => b.activeSelf)
-			.Select(b => b.transform.FindChild("Filename").GetComponent<Text>().text).OrderBy(n => n).ToArray();
-	}
-
 	[Fact]
 	public void FirstStartDefaultsSettingsAndListsLocalMedia()
 	{

@@ -47,14 +47,6 @@ public class OnlineTests : LevelTest
 		base.Dispose();
 	}
 
-	static string[] Shown(string grid)
-	{
-		return Enumerable.Range(0, 8).Select(i => Find(grid + "/" + i)).Where(b => b.activeSelf)
-			.Select(b => b.transform.FindChild("Filename").GetComponent<Text>().text).ToArray();
-	}
-
-	static bool Active(string path) { return Find(path).activeSelf; }
-
 	[Fact]
 	public void FlatGallerySearchesTheChannelAndPages()
 	{

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's state is static: one test at a time.
@@ -24,6 +26,14 @@ public abstract class LevelTest : IDisposable
 	}
 
 	protected static GameObject Find(string path) { return Player.Find(path); }
+	protected static bool Active(string path) { return Find(path).activeSelf; }
+
+	/// <summary>The file names on a gallery grid's active buttons, sorted.</summary>
+	protected static string[] Shown(string grid)
+	{
+		return Enumerable.Range(0, 8).Select(i => Find(grid + "/" + i)).Where(b => b.activeSelf)
+			.Select(b => b.transform.FindChild("Filename").GetComponent<Text>().text).OrderBy(n => n).ToArray();
+	}
 
 	protected static bool Bool(string path, string parameter = "isVisible")
 	{
