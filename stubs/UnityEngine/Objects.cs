@@ -47,17 +47,9 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
-			// UI objects are laid out by a RectTransform, which takes the plain transform's place.
+			// UI objects are laid out by a RectTransform, which takes the new object's plain transform's place.
 			if (c is UIBehaviour && !(transform is RectTransform))
-			{
-				var rect = new RectTransform { gameObject = this };
-				var old = transform;
-				components[0] = rect;
-				rect.position = old.position;
-				old.SetParent(null);
-				foreach (Transform child in old.children.ToList())
-					child.SetParent(rect);
-			}
+				components[0] = new RectTransform { gameObject = this };
 			components.Add(c);
 			return c;
 		}
