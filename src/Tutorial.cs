@@ -65,7 +65,7 @@ public class Tutorial : MonoBehaviour
 		if (clickCanvas.GetBool("isVisible"))
 		{
 			clickCanvas.SetBool("isVisible",false);
-			clickCanvas.gameObject.SetActive(true);
+			clickCanvas.gameObject.SetActive(false);
 			interactivityCanvas.gameObject.SetActive(true);
 			interactivityCanvas.SetBool("isVisible",true);
 			tablet.SetActive(true);

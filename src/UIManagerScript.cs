@@ -646,13 +646,13 @@ public class UIManagerScript : MonoBehaviour {
         if (MediaPlayer.gameObject.activeSelf) {
             ScreenCanvas.gameObject.SetActive(false);
             MediaPlayer.Play();
-            StartCoroutine(Update2DVideoProgress());
+            StartCoroutine("Update2DVideoProgress");
         }
 
         if (mediaPlayer360.gameObject.activeSelf) {
             ScreenCanvas.gameObject.SetActive(false);
             mediaPlayer360.Play();
-            StartCoroutine(Update360VideoProgress());
+            StartCoroutine("Update360VideoProgress");
         }
     }
     public void ShowPhoto() {
@@ -720,12 +720,12 @@ public class UIManagerScript : MonoBehaviour {
     public void PauseVideo() {
          if (MediaPlayer.gameObject.activeSelf) {
             MediaPlayer.Pause();
-            StopCoroutine(Update2DVideoProgress());
+            StopCoroutine("Update2DVideoProgress");
         }
 
         if (mediaPlayer360.gameObject.activeSelf) {
             mediaPlayer360.Pause();
-            StopCoroutine(Update360VideoProgress());
+            StopCoroutine("Update360VideoProgress");
         }
     }
 
@@ -799,6 +799,8 @@ public class UIManagerScript : MonoBehaviour {
 
         texture.name = Path.GetFileNameWithoutExtension(selectedMediaPath);
 
+        // The previous photo's texture is released before the new one takes its place.
+        Destroy(photoScreenMaterial.mainTexture);
         photoScreenMaterial.mainTexture = texture;
         loadingBar.fillAmount = 1;
 
@@ -822,6 +824,7 @@ public class UIManagerScript : MonoBehaviour {
         texture.LoadImage(bytys);
         loadingBar.fillAmount = 0.7f;
         texture.name = Path.GetFileNameWithoutExtension(selectedMediaPath);
+        Destroy(photo360Material.mainTexture);
         photo360Material.mainTexture = texture;
         loadingBar.fillAmount = 1;
 
@@ -841,8 +844,14 @@ public class UIManagerScript : MonoBehaviour {
 
         string id = path.text;
         // Stream URLs are resolved synchronously from the video id held in the button's "Path"
-        // text.
-        var videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls("http://www.youtube.com/watch?v=" + id, false);
+        // text. A video whose streams can't be read counts as one with no stream.
+        IEnumerable<YoutubeExtractor.VideoInfo> videoInfos;
+        try {
+            videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls("http://www.youtube.com/watch?v=" + id, false);
+        }
+        catch (System.Exception) {
+            videoInfos = new YoutubeExtractor.VideoInfo[0];
+        }
         var preferedResolution = PlayerPrefs.GetInt("YoutubeResolution");
         // Only mp4 streams at or below the chosen resolution are kept, highest first. For example,
         // with 720 chosen and streams of 1080, 720 and 360, the 720 stream plays.
@@ -855,6 +864,13 @@ public class UIManagerScript : MonoBehaviour {
         OnStop = ShowYoutube2DGallery;
 
         loadingSprite.SetActive(false);
+
+        // With no mp4 stream at or below the chosen resolution, nothing plays and the gallery
+        // comes back.
+        if (!videoInfoSorted.Any()) {
+            ShowYoutube2DGallery();
+            return;
+        }
 		
         MediaPlayer.Load(videoInfoSorted.First().DownloadUrl);
 
@@ -873,12 +889,25 @@ public class UIManagerScript : MonoBehaviour {
         prevPageButton.gameObject.SetActive(false);
 
         string id = path.text;
-        var videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls("http://www.youtube.com/watch?v=" + id, false);
+        // A video whose streams can't be read counts as one with no stream.
+        IEnumerable<YoutubeExtractor.VideoInfo> videoInfos;
+        try {
+            videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls("http://www.youtube.com/watch?v=" + id, false);
+        }
+        catch (System.Exception) {
+            videoInfos = new YoutubeExtractor.VideoInfo[0];
+        }
         var preferedResolution = PlayerPrefs.GetInt("YoutubeResolution");
         IEnumerable<YoutubeExtractor.VideoInfo> videoInfoSorted = videoInfos.Where(vi => vi.VideoExtension == ".mp4" &&
         vi.Resolution <= preferedResolution).OrderByDescending(vi => vi.Resolution);
 
         OnStop = ShowYoutube360Gallery;
+
+        if (!videoInfoSorted.Any()) {
+            loadingSprite.SetActive(false);
+            ShowYoutube360Gallery();
+            return;
+        }
 
         mediaPlayer360.Load(videoInfoSorted.First().DownloadUrl);
         TurnOn360Environment(true);
@@ -919,14 +948,17 @@ public class UIManagerScript : MonoBehaviour {
 
 	/// <summary>
 	/// Lists .mp4 and .jpg files under one fixed folder tree. Files under a ".thumbnails" folder
-	/// are left out of the images. A frame is yielded between the directory scans.
+	/// are left out of the images. A frame is yielded between the directory scans. Where the folder
+	/// is missing, both galleries stay empty.
 	/// </summary>
 	IEnumerator MediaScan() {
         var directoryInfo = new DirectoryInfo("c:/vv360");
-        debugVideos = directoryInfo.GetFiles("*.mp4", SearchOption.AllDirectories);
+        if (directoryInfo.Exists)
+            debugVideos = directoryInfo.GetFiles("*.mp4", SearchOption.AllDirectories);
         yield return null;
         directoryInfo = new DirectoryInfo("c:/vv360");
-        debugImages = directoryInfo.GetFiles("*.jpg", SearchOption.AllDirectories);
+        if (directoryInfo.Exists)
+            debugImages = directoryInfo.GetFiles("*.jpg", SearchOption.AllDirectories);
         yield return null;
 
         videos = debugVideos;

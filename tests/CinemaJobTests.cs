@@ -159,20 +159,30 @@ public class CinemaJobTests : LevelTest
 	[Fact]
 	public void PhotosShowFlatOrAroundAndReturnToGallery()
 	{
-		OpenCinema(0, 1);
+		OpenCinema(0, 2);
 		Player.Command("ShowImageGallery");
 		Player.Command("ShowImageTypeSelector imageGalleryGrid/0/Path");
 		Player.Command("Load2DPhoto");
 		Assert.True(Active("photoScreen") && !Active("ScreenCanvas"));
-		Assert.Equal("p0", Find("photoScreen").GetComponent<MeshRenderer>().material.mainTexture.name);
+		var flat = Find("photoScreen").GetComponent<MeshRenderer>().material.mainTexture;
+		Assert.Equal(Text("imageGalleryGrid/0/Filename"), flat.name + ".jpg");
 		Player.Command("StopVideo");
 		Assert.True(!Active("photoScreen") && Active("ScreenCanvas") && Bool("imageGalleryAnimator"));
 
 		Player.Command("Load360Photo");
 		Assert.True(Active("photo360Screen") && !Active("completeCinema"));
-		Assert.Equal("p0", Find("photo360Screen").GetComponent<MeshRenderer>().material.mainTexture.name);
+		var around = Find("photo360Screen").GetComponent<MeshRenderer>().material.mainTexture;
+		Assert.Equal(flat.name, around.name);
 		Player.Command("StopVideo");
 		Assert.True(!Active("photo360Screen") && Active("completeCinema") && Bool("imageGalleryAnimator"));
+
+		// The next photo's texture replaces the last one's, which is released.
+		Player.Command("ShowImageTypeSelector imageGalleryGrid/1/Path");
+		Player.Command("Load2DPhoto");
+		Player.Command("StopVideo");
+		Player.Command("Load360Photo");
+		Assert.True(flat == null && around == null);
+		Assert.NotEqual(flat.name, Find("photoScreen").GetComponent<MeshRenderer>().material.mainTexture.name);
 	}
 
 	[Fact]

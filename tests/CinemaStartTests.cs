@@ -29,6 +29,15 @@ public class CinemaStartTests : LevelTest
 	}
 
 	[Fact]
+	public void MissingMediaFolderOpensMenuWithEmptyGalleries()
+	{
+		Player.Open("Cine");
+		Assert.True(Bool("mainMenuAnimator") && !Find("loadingSprite").activeSelf);
+		Assert.Empty(Shown("videoGalleryGrid"));
+		Assert.Empty(Shown("imageGalleryGrid"));
+	}
+
+	[Fact]
 	public void StartRestoresSavedSettings()
 	{
 		Directory.CreateDirectory("c:/vv360");

@@ -100,6 +100,23 @@ public class OnlineTests : LevelTest
 	}
 
 	[Fact]
+	public void VideoWithNoPlayableStreamReopensItsGallery()
+	{
+		OpenCinemaOnline();
+		Player.Command("SetYoutubeResolution youtube360/Label");
+		Player.Command("ShowYoutube360Gallery");
+		Player.Command("LoadYoutube360Video youtube360GalleryGrid/0/Path");
+		Assert.True(Bool("youtube360GalleryAnimator") && Active("completeCinema") && !Active("mediaPlayer360") && !Active("loadingSprite"));
+
+		Player.Command("HideYoutube360Gallery");
+		Player.Command("SetYoutubeResolution youtube720/Label");
+		Player.Command("ShowYoutube2DGallery");
+		Directory.Delete(Path.Combine(folder, "catalog/YOUR_CHANNEL_ID/film1"), true);
+		Player.Command("LoadYoutube2DVideo youtube2DGalleryGrid/1/Path");
+		Assert.True(Bool("youtubeGalleryAnimator") && Active("nextPageButton") && !Active("MediaPlayer") && !Active("loadingSprite"));
+	}
+
+	[Fact]
 	public void UnreachableServiceOpensGalleryEmpty()
 	{
 		OpenCinemaOnline(serviceRunning: false);

@@ -72,6 +72,11 @@ namespace UnityEngine
 			routines.RemoveAll(c => c.routine == routine);
 		}
 
+		internal static void Stop(string name)
+		{
+			routines.RemoveAll(c => c.name == name);
+		}
+
 		static void Resume(Coroutine c)
 		{
 			bool more;
@@ -93,6 +98,7 @@ namespace UnityEngine
 	public class Coroutine : YieldInstruction
 	{
 		internal IEnumerator routine;
+		internal string name;
 		internal bool done;
 		internal long frame;
 		internal double until;

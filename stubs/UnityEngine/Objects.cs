@@ -11,6 +11,14 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
+		bool destroyed;
+
+		public static void Destroy(Object obj) { if (!(obj is null)) obj.destroyed = true; }
+		// As in Unity, a destroyed object compares equal to null.
+		public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed); }
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public override bool Equals(object o) { return base.Equals(o); }
+		public override int GetHashCode() { return base.GetHashCode(); }
 	}
 
 	public class GameObject : Object
@@ -78,12 +86,20 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
+			var c = StartCoroutine((IEnumerator)m.Invoke(this, null));
+			c.name = methodName;
+			return c;
 		}
 
 		public void StopCoroutine(IEnumerator routine)
 		{
 			Engine.Stop(routine);
+		}
+
+		/// <summary>Stops the coroutines started under that method's name.</summary>
+		public void StopCoroutine(string methodName)
+		{
+			Engine.Stop(methodName);
 		}
 	}
 
