@@ -847,7 +847,7 @@ public class UIManagerScript : MonoBehaviour {
         // text. A video whose streams can't be read counts as one with no stream.
         IEnumerable<YoutubeExtractor.VideoInfo> videoInfos;
         try {
-            videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls("http://www.youtube.com/watch?v=" + id, false);
+            videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls(YoutubeController.YOUTUBE_VIDEO_URL + id, false);
         }
         catch (System.Exception) {
             videoInfos = new YoutubeExtractor.VideoInfo[0];
@@ -892,7 +892,7 @@ public class UIManagerScript : MonoBehaviour {
         // A video whose streams can't be read counts as one with no stream.
         IEnumerable<YoutubeExtractor.VideoInfo> videoInfos;
         try {
-            videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls("http://www.youtube.com/watch?v=" + id, false);
+            videoInfos = YoutubeExtractor.DownloadUrlResolver.GetDownloadUrls(YoutubeController.YOUTUBE_VIDEO_URL + id, false);
         }
         catch (System.Exception) {
             videoInfos = new YoutubeExtractor.VideoInfo[0];
