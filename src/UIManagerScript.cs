@@ -965,7 +965,7 @@ public class UIManagerScript : MonoBehaviour {
         images = debugImages;
 
 
-        images = debugImages.Where(fi => !Path.GetDirectoryName(fi.FullName).Contains(".thumbnails")).Cast<FileInfo>().ToArray();
+        images = debugImages.Where(fi => !Path.GetDirectoryName(fi.FullName).Contains(".thumbnails")).ToArray();
         // The video page is loaded before the image page so the shared loading bar fills its first
         // half and then its second half.
         yield return StartCoroutine(LoadVideoGalleryPage());
@@ -1183,7 +1183,6 @@ public class UIManagerScript : MonoBehaviour {
                     button.transform.FindChild("Path").GetComponent<Text>().text = youtubeResource.id.videoId;
                     button.transform.FindChild("Filename").GetComponent<Text>().text = youtubeResource.snippet.title;
                     button.transform.SetParent(youtube2DGalleryGrid.transform, false);
-                    Texture2D texture = new Texture2D(2,2);
                     yield return StartCoroutine(LoadThumbnailAsset(youtubeResource.snippet.thumbnails.medium.url, (value) => {
                         button.transform.FindChild("Thumbnail").GetComponent<Image>().sprite = value;
                     }));
@@ -1192,7 +1191,7 @@ public class UIManagerScript : MonoBehaviour {
                 i++;
                 
                 // The bar counts items against 8. For example, 4 items show 0.5.
-                loadingBar.fillAmount = ((float)i / (float)GALLERY_ITEMS);
+                loadingBar.fillAmount = ((float)i / GALLERY_ITEMS);
                 yield return null;
             }
         }
@@ -1237,7 +1236,6 @@ public class UIManagerScript : MonoBehaviour {
                     button.transform.FindChild("Path").GetComponent<Text>().text = youtubeResource.id.videoId;
                     button.transform.FindChild("Filename").GetComponent<Text>().text = youtubeResource.snippet.title;
                     button.transform.SetParent(youtube360GalleryGrid.transform, false);
-                    Texture2D texture = new Texture2D(2, 2);
                     yield return StartCoroutine(LoadThumbnailAsset(youtubeResource.snippet.thumbnails.medium.url, (value) => {
                         button.transform.FindChild("Thumbnail").GetComponent<Image>().sprite = value;
                     }));
@@ -1245,7 +1243,7 @@ public class UIManagerScript : MonoBehaviour {
                 }
                 i++;
 
-                loadingBar.fillAmount = ((float)i / (float)GALLERY_ITEMS);
+                loadingBar.fillAmount = ((float)i / GALLERY_ITEMS);
                 yield return null;
             }
         }
@@ -1269,7 +1267,6 @@ public class UIManagerScript : MonoBehaviour {
     /// </summary>
     IEnumerator LoadThumbnailAsset(string url, System.Action<Sprite> result) {
         WWW www = new WWW(url);
-        float elapsedTime = 0.0f;
         yield return www;
 
         if (www.error == null) {
