@@ -789,12 +789,12 @@ public class UIManagerScript : MonoBehaviour {
         prevPageButton.gameObject.SetActive(false);
         // The file is read and decoded on the main thread in one call. The 0.3 and 0.7 bar values
         // all fall within the same frame.
-        byte[] bytys = File.ReadAllBytes(selectedMediaPath);
+        byte[] bytes = File.ReadAllBytes(selectedMediaPath);
         loadingBar.fillAmount = 0.3f;
 
         // A 2x2 placeholder texture; LoadImage resizes it to the decoded image.
         Texture2D texture = new Texture2D(2, 2);
-        texture.LoadImage(bytys);
+        texture.LoadImage(bytes);
         loadingBar.fillAmount = 0.7f;
 
         texture.name = Path.GetFileNameWithoutExtension(selectedMediaPath);
@@ -817,11 +817,11 @@ public class UIManagerScript : MonoBehaviour {
         nextPageButton.gameObject.SetActive(false);
         prevPageButton.gameObject.SetActive(false);
 
-        byte[] bytys = File.ReadAllBytes(selectedMediaPath);
+        byte[] bytes = File.ReadAllBytes(selectedMediaPath);
         loadingBar.fillAmount = 0.3f;
 
         Texture2D texture = new Texture2D(2, 2);
-        texture.LoadImage(bytys);
+        texture.LoadImage(bytes);
         loadingBar.fillAmount = 0.7f;
         texture.name = Path.GetFileNameWithoutExtension(selectedMediaPath);
         Destroy(photo360Material.mainTexture);
