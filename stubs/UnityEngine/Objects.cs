@@ -14,8 +14,8 @@ namespace UnityEngine
 		bool destroyed;
 
 		public static void Destroy(Object obj) { if (!(obj is null)) obj.destroyed = true; }
-		// As in Unity, a destroyed object compares equal to null.
-		public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed); }
+		// As in Unity, a destroyed object compares equal to null, and two distinct objects never equal.
+		public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (a is null ? b.destroyed : b is null && a.destroyed); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object o) { return base.Equals(o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
